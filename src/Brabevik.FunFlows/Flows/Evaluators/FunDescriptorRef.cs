@@ -1,0 +1,6 @@
+namespace Brabevik.FunFlows.Flows.Evaluators;
+
+public class FunDescriptorRef
+{
+    public string Name { get; set; } = default!;
+}

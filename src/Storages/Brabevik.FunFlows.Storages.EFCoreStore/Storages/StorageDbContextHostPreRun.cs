@@ -1,4 +1,5 @@
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
 
 using StdUnit.Zero.Core;
 
@@ -8,8 +9,9 @@ internal class StorageDbContextHostPreRun<TDbContext> : IHostPreRun where TDbCon
 {
     public int Priority => FlowStorageExtensions.DefaultPriority;
 
-    public Task DoAsync(IServiceProvider sp)
+    public async Task DoAsync(IServiceProvider sp)
     {
-        return Task.CompletedTask;
+        using var scope = sp.CreateScope();
+        await scope.ServiceProvider.GetRequiredService<TDbContext>().Database.EnsureCreatedAsync();
     }
 }

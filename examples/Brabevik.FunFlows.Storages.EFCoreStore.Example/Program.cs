@@ -39,6 +39,6 @@ var oldRowVersion = root.RowVersion;
 await instances.UpdateInstanceAsync(root);
 Console.WriteLine($"Root updated, RowVersion {oldRowVersion} -> {root.RowVersion}");
 var tree = await instances.GetInstancesAsync(i => i.RootId == root.Id, 0, 10);
-Console.WriteLine($"Instances with RootId {root.Id}: {tree.Count} ({string.Join(", ", tree.Select(i => i.ParentId == null ? "root" : $"child at step {i.ParentStepId}"))})");
+Console.WriteLine($"Instances with RootId {root.Id}: {tree.Count} (ids {string.Join(", ", tree.Select(i => i.Id))})");
 await instances.DeleteByRootIdAsync(root.Id);
 Console.WriteLine($"Instances left after DeleteByRootIdAsync: {(await instances.GetInstancesAsync(i => i.RootId == root.Id, 0, 10)).Count}");

@@ -10,5 +10,5 @@ public interface IFlowInstanceRepo
     Task AddInstanceAsync(FlowInstance entity);
     Task UpdateInstanceAsync(FlowInstance entity);
     Task<bool> DeleteByIdAsync(string id);
-    Task DeleteByRootIdAsync(string RootId);
+    Task DeleteByRootIdAsync(string rootId);
 }

@@ -56,9 +56,9 @@ internal class EFCoreFlowInstanceRepo<TDbContext> : IFlowInstanceRepo where TDbC
         return true;
     }
 
-    public virtual async Task DeleteByRootIdAsync(string RootId)
+    public virtual async Task DeleteByRootIdAsync(string rootId)
     {
-        var instances = await this._dbContext.Set<FlowInstance>().Where(i => i.RootId == RootId).ToListAsync();
+        var instances = await this._dbContext.Set<FlowInstance>().Where(i => i.RootId == rootId).ToListAsync();
         this._dbContext.RemoveRange(instances);
         await this._dbContext.SaveChangesAsync();
     }

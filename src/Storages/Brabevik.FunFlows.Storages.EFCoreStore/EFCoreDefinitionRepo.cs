@@ -27,7 +27,7 @@ internal class EFCoreDefinitionRepo<TDbContext> : IFlowDefinitionRepo where TDbC
 
     public virtual async Task<IList<FlowDefinition>> GetDefinitionsAsync(Expression<Func<FlowDefinition, bool>> predicate, int skip, int take)
     {
-        return (await _dbContext.Set<FlowDefinition>().Where(predicate).OrderByDescending(i => i.CreatedAt).Skip(skip).Take(take).ToListAsync()).ToList();
+        return await _dbContext.Set<FlowDefinition>().Where(predicate).OrderByDescending(i => i.CreatedAt).Skip(skip).Take(take).ToListAsync();
     }
 
     public virtual async Task AddDefinitionAsync(FlowDefinition definition)
